@@ -3,6 +3,15 @@ using GameSparks.Core;
 namespace GameSparks.Api.Responses
 {
 	/// <summary>
+	/// One "HighestCompletedLevel" entry.
+	/// </summary>
+	public class _LeaderboardEntry_HighestCompletedLevel : LeaderboardDataResponse._LeaderboardData
+	{
+		public _LeaderboardEntry_HighestCompletedLevel(GSData data) : base(data){
+		}
+	}
+	
+	/// <summary>
 	/// Typed view of a leaderboard data response whose entries are read as HighestCompletedLevel
 	/// entries. Each property wraps one entry list of the raw response.
 	/// </summary>
