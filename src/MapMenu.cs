@@ -493,7 +493,7 @@ public class MapMenu : MonoBehaviour
 		// Remove old special event buttons
 		List<SpecialEventData> events = dataManager.specialEvents;
 		List<LevelModeButton> buttons = levelModeButtonCtrl.buttons;
-		for(int i = 0; i < buttons.Count; i++)
+		for(int i = buttons.Count - 1; i >= 0; i--)
 		{
 			LevelModeButton button = buttons[i];
 			string eventSetName = button.levelSetName;
