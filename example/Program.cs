@@ -21,7 +21,7 @@ class Program
 		mapMenu.ShowMap(-1, true, MapMenu.ShowReason.PlayerStartsGame);
 		Engine.RunFrame();
 
-		Console.WriteLine("Type a button (Home, Settings, Messages, FriendInvite, StarterPack, CoinStarterPack), a level mode (main Casual, main Ninja, halloween Casual), back or close.");
+		Console.WriteLine("Type a button (Home, Settings, Messages, FriendInvite, StarterPack, CoinStarterPack), a level mode (main Casual, main Ninja, halloween Casual), back or close. While a popup is open, only close and the tutorial's button answer.");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -13,7 +13,7 @@ public class Map : MonoBehaviour
 	public string levelSetName;
 	public LevelMode levelMode;
 	public int shownLevel;
-	public bool isInputEnabled;
+	public bool isInputEnabled = true;
 
 	protected AssetManager assetManager;
 	GameObject readyTarget;
