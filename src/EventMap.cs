@@ -3,8 +3,6 @@
 /// </summary>
 public class EventMap : Map
 {
-	CC_GradientRamp gradientRamp;
-
 	/// <summary>
 	/// False when the event has ended or its art is missing.
 	/// </summary>
@@ -15,7 +13,6 @@ public class EventMap : Map
 			return false;
 		}
 
-		this.gradientRamp = gradientRamp;
 		InitMap(eventData.eventName, levelMode, assetManager);
 		return true;
 	}

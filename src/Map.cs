@@ -15,7 +15,6 @@ public class Map : MonoBehaviour
 	public int shownLevel;
 	public bool isInputEnabled = true;
 
-	protected AssetManager assetManager;
 	GameObject readyTarget;
 	string readyMethod;
 	bool isReadyPending;
@@ -41,7 +40,6 @@ public class Map : MonoBehaviour
 	{
 		this.levelSetName = levelSetName;
 		this.levelMode = levelMode;
-		this.assetManager = assetManager;
 	}
 
 	/// <summary>
