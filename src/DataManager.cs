@@ -101,10 +101,10 @@ public class DataManager
 	}
 
 	/// <summary>
-	/// Null when no event has that name.
+	/// Null when no event has that name or no event data is loaded.
 	/// </summary>
 	public SpecialEventData GetSpecialEvent(string eventName)
 	{
-		return specialEvents.Find(x => x.eventName == eventName);
+		return specialEvents != null ? specialEvents.Find(x => x.eventName == eventName) : null;
 	}
 }

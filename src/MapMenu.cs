@@ -1073,7 +1073,7 @@ public class MapMenu : MonoBehaviour
 	
 	private void OnNewLevelUnlocked( string levelSetName, LevelMode levelMode, int level )
 	{
-		if ( levelSetName == Level.mainLevelSetName )
+		if ( levelSetName == Level.mainLevelSetName && dataManager.specialEvents != null )
 		{
 			foreach ( SpecialEventData eventData in dataManager.specialEvents )
 			{

@@ -47,6 +47,9 @@ public class MapFlowTests : Fresh
 		EventManager.NewLevelUnlocked(Main, LevelMode.Casual, 5);
 		Assert.True(ModeButton("halloween", LevelMode.Casual).isUnlocked);
 		Assert.True(ModeButton("xmas", LevelMode.Casual).isUnlocked);
+
+		Data.specialEvents = null;
+		EventManager.NewLevelUnlocked(Main, LevelMode.Casual, 6);
 	}
 
 	[Theory]
@@ -130,6 +133,10 @@ public class MapFlowTests : Fresh
 		Tap("main Ninja");
 		Assert.Equal(new[] { "LevelModeRequirements:main:Ninja" }, Popups());
 		Assert.Equal(LevelMode.Casual, menu.mainMap.levelMode);
+
+		Data.specialEvents = null;
+		Show(MapMenu.ShowReason.PlayerQuitLevel, false);
+		Assert.True(menu.mainMap.gameObject.activeSelf);
 	}
 
 	[Theory]
