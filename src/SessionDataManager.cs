@@ -219,8 +219,10 @@ public class SessionDataManager
 				long currTime = Utils.GetGMTInSeconds();
 
 				// lastShownAdSeconds is shared by all locations, so an ad shown anywhere restarts
-				// the gap for every location.
-				if (adsDisabledForThisSession || (currTime - lastShownAdSeconds) < loc.minSeconds)
+				// the gap for every location. Until this location has shown an ad, its gap from start applies.
+				long minSeconds = tracker.numShown == 0 ? loc.minSecondsFromStart : loc.minSeconds;
+
+				if (adsDisabledForThisSession || (currTime - lastShownAdSeconds) < minSeconds)
 				{
 					return false;
 				}
