@@ -71,10 +71,10 @@ public class NewScoreKeeper
         // follow. A target of 1 is excluded because the cut share divides by 1 - target.
         if (maxSliceCount > 1 && sliceCount < maxSliceCount && _targetPercentage < 1.0f && _targetPercentage >= 0.0f)
         {
-            var tmp          = Mathf.Max(0.0f, sliceCount - minSliceCount);  // slicecounts below the minimum are penalized
-            // Since tmp is at least 0, factorRaw runs from max/(max-1) down toward 0 as the count
-            // nears the maximum.
-            var factorRaw    = (maxSliceCount - tmp) / (maxSliceCount - 1);
+            var excessSliceCount = Mathf.Max(0.0f, sliceCount - minSliceCount);  // slicecounts below the minimum are penalized
+            // Since excessSliceCount is at least 0, factorRaw runs from max/(max-1) down toward 0 as
+            // the count nears the maximum.
+            var factorRaw    = (maxSliceCount - excessSliceCount) / (maxSliceCount - 1);
 
             if (factorRaw >= 0.0f)
             {
@@ -92,7 +92,7 @@ public class NewScoreKeeper
             {
                 // Each combo step adds 10% of this slice's score. Example: combo 3 on 1664 adds
                 // 499.
-                _score.comboExtraSliceScore += (int) (newSliceScore * (POINT_MULTIPLIER_COMBO_EXTRA_SCORE_PERCENTAGE * (float) combo ));
+                _score.comboExtraSliceScore += (int) (newSliceScore * (POINT_MULTIPLIER_COMBO_EXTRA_SCORE_PERCENTAGE * combo ));
             }
 
             // Adds 5 points per 0.25% cut per combo step. Example: a 0.1 cut at combo 2 gives
@@ -112,8 +112,7 @@ public class NewScoreKeeper
             // half the target. Example: target 0.3, remaining 0.2 gives 8333.
             float halfTarget = _targetPercentage * 0.5f;
             float overAmount = _targetPercentage - remainingPercentage;
-            int percentageScore = remainingPercentage <= halfTarget ? (int) baseSlicePoints : (int) (baseSlicePoints * (overAmount / halfTarget));
-            _score.extraPercentageScore = percentageScore;
+            _score.extraPercentageScore = remainingPercentage <= halfTarget ? (int) baseSlicePoints : (int) (baseSlicePoints * (overAmount / halfTarget));
         }
     }
 
@@ -128,8 +127,7 @@ public class NewScoreKeeper
     {
         // Example: 3 of 20 moves left gives 1500. totalMoves must not be 0. The value is
         // overwritten on each call.
-        int extraScore = (int)((kMaxTargetCountExtraScore * movesLeft) / totalMoves);
-        _score.extraMoveScore = extraScore;
+        _score.extraMoveScore = (int)((kMaxTargetCountExtraScore * movesLeft) / totalMoves);
     }
     
     /// <summary>
