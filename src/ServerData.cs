@@ -303,10 +303,7 @@ public class ServerData
 			{
 				// Convert.ToInt32 rounds to the nearest integer with ties to even, so 2.5 becomes
 				// 2 and 3.5 becomes 4.
-				double d = (double)vGoodsDict[key];
-				int i = System.Convert.ToInt32(d);
-
-				vGoods[key] = i;
+				vGoods[key] = System.Convert.ToInt32((double)vGoodsDict[key]);
 			}
 		}
 
