@@ -326,9 +326,7 @@ public class MapMenu : MonoBehaviour
 			// The ready callback is registered before Init so that OnMapReady is hooked up for
 			// this map before it starts setting up.
 			map.SetMapReadyCallback( gameObject, "OnMapReady" );
-			bool result = map.Init( eventData, levelMode, assetManager, Camera.main.GetComponent<CC_GradientRamp>() );
-			
-			if ( result == true )
+			if ( map.Init( eventData, levelMode, assetManager, Camera.main.GetComponent<CC_GradientRamp>() ) )
 			{
 				return map;
 			}
