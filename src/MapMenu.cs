@@ -627,10 +627,10 @@ public class MapMenu : MonoBehaviour
 		levelModeButtonCtrl.SetButtonActive( Level.mainLevelSetName, LevelMode.Ninja, true );
 		levelModeButtonCtrl.UnlockButton( Level.mainLevelSetName, LevelMode.Ninja );
 		
-		StartCoroutine( StarterNinjaModeTutorailAction( 1 ) );
+		StartCoroutine( StartNinjaModeTutorialAction( 1 ) );
 	}
 	
-	private IEnumerator StarterNinjaModeTutorailAction( float delay )
+	private IEnumerator StartNinjaModeTutorialAction( float delay )
 	{
 		yield return new WaitForSeconds( delay );
 		
