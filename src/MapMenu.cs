@@ -418,17 +418,17 @@ public class MapMenu : MonoBehaviour
 		btnSettings.transform.position = menuButtonPos;
 		
 		// Home button
-		float homeButtonWidth = btnHome.size.x * 0.5f;
-		float msgButtonWidth = btnMessages.size.x * 0.5f;
+		float homeButtonHalfWidth = btnHome.size.x * 0.5f;
+		float msgButtonHalfWidth = btnMessages.size.x * 0.5f;
 		
 		// Home starts just past the left edge and ends half its width inside the margin. Example:
 		// ortho width 10, margin 0.3, home width 1 gives a start x of -5.5 and an end x of -4.7 +
 		// 0.5 = -4.2.
 		Vector3 btnPos = btnHome.transform.position;
-		btnPos.x = -( screenRadiusX + homeButtonWidth );
+		btnPos.x = -( screenRadiusX + homeButtonHalfWidth );
 		
 		Vector3 endPosition = btnPos;
-		endPosition.x = -buttonScreenDistance + homeButtonWidth;		
+		endPosition.x = -buttonScreenDistance + homeButtonHalfWidth;		
 		// Buttons are placed at their end positions first, because HOTween.From animates from the
 		// given position back to the current one.
 		btnHome.transform.position = endPosition;
@@ -439,7 +439,7 @@ public class MapMenu : MonoBehaviour
 		}
 		
 		// Messages button
-		endPosition.x += 0.05f + homeButtonWidth + msgButtonWidth;
+		endPosition.x += 0.05f + homeButtonHalfWidth + msgButtonHalfWidth;
 		btnMessages.transform.position = endPosition;
 		
 		if ( isTabButtonAnimAllowed )
@@ -448,14 +448,14 @@ public class MapMenu : MonoBehaviour
 		}
 		
 		// FriendInvite button
-		float friendBtnWidth = btnInvite.size.x * 0.5f;
+		float friendBtnHalfWidth = btnInvite.size.x * 0.5f;
 		Vector3 friendBtnStartPos = btnPos;
 		// Invite sits above Home, offset upward by the same gap and half-width sum. Its end x is
 		// aligned to the left margin.
-		friendBtnStartPos.y += 0.05f + homeButtonWidth + friendBtnWidth;
+		friendBtnStartPos.y += 0.05f + homeButtonHalfWidth + friendBtnHalfWidth;
 		
 		Vector3 friendBtnEndPos  = friendBtnStartPos;
-		friendBtnEndPos.x = -buttonScreenDistance + friendBtnWidth;
+		friendBtnEndPos.x = -buttonScreenDistance + friendBtnHalfWidth;
 		btnInvite.transform.position = friendBtnEndPos;
 		
 		if ( isTabButtonAnimAllowed )
